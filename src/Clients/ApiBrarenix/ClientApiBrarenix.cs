@@ -50,16 +50,16 @@ public class ClientApiBrarenix : IClientApiBrarenix
         
         // Raw error body wins over the exception message; with neither, the fixed fallback text is
         // used.
-        string errorMessage = response.Error?.Content ?? response.Error?.Message ?? "Erro desconhecido ao consultar CNPJ.";
+        string errorMessage = (response.Error as ApiException)?.Content ?? response.Error?.Message ?? "Erro desconhecido ao consultar CNPJ.";
 
         // Only a 400 with a non-blank body is parsed for a detail field; every other failure gets
         // status or inner-exception text appended.
-        if (response.StatusCode == HttpStatusCode.BadRequest && !string.IsNullOrWhiteSpace(response.Error?.Content))
+        if (response.StatusCode == HttpStatusCode.BadRequest && !string.IsNullOrWhiteSpace((response.Error as ApiException)?.Content))
         {
             _logger.LogDebug("Resposta de erro 400 recebida para CNPJ {Cnpj}. Tentando extrair detalhes do erro.", cnpj);
             try
             {
-                var errorObj = JsonConvert.DeserializeObject<JObject>(response.Error.Content);
+                var errorObj = JsonConvert.DeserializeObject<JObject>((response.Error as ApiException)?.Content);
                 var detail = errorObj?["detail"]?.ToString();
                 
                 if (!string.IsNullOrWhiteSpace(detail))
@@ -111,14 +111,14 @@ public class ClientApiBrarenix : IClientApiBrarenix
             return response.Content;
         }
 
-        string errorMessage = response.Error?.Content ?? response.Error?.Message ?? "Erro desconhecido ao consultar CNPJ raiz.";
+        string errorMessage = (response.Error as ApiException)?.Content ?? response.Error?.Message ?? "Erro desconhecido ao consultar CNPJ raiz.";
 
-        if (response.StatusCode == HttpStatusCode.BadRequest && !string.IsNullOrWhiteSpace(response.Error?.Content))
+        if (response.StatusCode == HttpStatusCode.BadRequest && !string.IsNullOrWhiteSpace((response.Error as ApiException)?.Content))
         {
             _logger.LogDebug("Resposta de erro 400 recebida para CNPJ raiz {Cnpj}. Tentando extrair detalhes do erro.", cnpj);
             try
             {
-                var errorObj = JsonConvert.DeserializeObject<JObject>(response.Error.Content);
+                var errorObj = JsonConvert.DeserializeObject<JObject>((response.Error as ApiException)?.Content);
                 var detail = errorObj?["detail"]?.ToString();
 
                 if (!string.IsNullOrWhiteSpace(detail))

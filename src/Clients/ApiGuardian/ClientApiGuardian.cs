@@ -73,7 +73,7 @@ public class ClientApiGuardian : IClientApiGuardian
             return response.Content!;
         }
 
-        var errorMessage = response.Error?.Content ?? response.Error?.Message ?? "Erro desconhecido ao executar ruleset.";
+        var errorMessage = (response.Error as ApiException)?.Content ?? response.Error?.Message ?? "Erro desconhecido ao executar ruleset.";
         if (response.Error?.InnerException is not null)
         {
             errorMessage += Environment.NewLine + response.Error.InnerException.Message;
@@ -98,7 +98,7 @@ public class ClientApiGuardian : IClientApiGuardian
         ApiResponse<TokenResponse> tokenResponse = await _apiEndpoints.GetTokenAsync(tokenRequest, $"Basic {BasicKeyCripto}");
         if (!tokenResponse.IsSuccessStatusCode || !tokenResponse.IsSuccessful || tokenResponse.Content is null)
         {
-            var errorMessage = tokenResponse.Error?.Content ?? tokenResponse.Error?.Message ?? "Falha ao autenticar no Guardian.";
+            var errorMessage = (tokenResponse.Error as ApiException)?.Content ?? tokenResponse.Error?.Message ?? "Falha ao autenticar no Guardian.";
             return (string.Empty, $"Falha ao obter token Guardian: {errorMessage}");
         }
 

@@ -3,7 +3,6 @@ using Microsoft.Extensions.Logging;
 using OneOf;
 using Refit;
 using IXTEREN.Integracoes.Models.ApiNovaVidaSMS;
-using IXTEREN.Integracoes.Models.Configuracoes;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Options;
 

@@ -62,7 +62,7 @@ public class NovaVidaSmsClient : INovaVidaSmsClient
             return response.Content!;
         }
 
-        string friendlyError = ExtractErrorMessage(response.Error, response.StatusCode, "gerar token");
+        string friendlyError = ExtractErrorMessage(response.Error as ApiException, response.StatusCode ?? 0, "gerar token");
         _logger.LogWarning("Falha ao gerar token NovaVidaSMS: {ErrorMessage}", friendlyError);
 
         return friendlyError;
@@ -109,7 +109,7 @@ public class NovaVidaSmsClient : INovaVidaSmsClient
             return response.Content!;
         }
 
-        string friendlyError = ExtractErrorMessage(response.Error, response.StatusCode, "enviar SMS");
+        string friendlyError = ExtractErrorMessage(response.Error as ApiException, response.StatusCode ?? 0, "enviar SMS");
         _logger.LogWarning("Falha no envio do SMS NovaVidaSMS: {ErrorMessage}", friendlyError);
 
         return friendlyError;

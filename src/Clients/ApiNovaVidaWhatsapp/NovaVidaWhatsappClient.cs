@@ -90,7 +90,7 @@ public class NovaVidaWhatsappClient : INovaVidaWhatsappClient
             return response.Content!;
         }
 
-        string friendlyError = ExtractErrorMessage(response.Error, response.StatusCode, "enviar WhatsApp");
+        string friendlyError = ExtractErrorMessage(response.Error as ApiException, response.StatusCode ?? 0, "enviar WhatsApp");
         _logger.LogWarning("Falha no envio WhatsApp NovaVida: {ErrorMessage}", friendlyError);
 
         return friendlyError;

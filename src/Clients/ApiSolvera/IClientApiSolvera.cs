@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Microsoft.Extensions.Logging;
 using OneOf;
 using IXTEREN.Integracoes.Models.ApiSolvera;
-using IXTEREN.Integracoes.Models.Configuracoes;
 using Microsoft.Extensions.Options;
 using IXTEREN.Integracoes.Models;
 using Newtonsoft.Json.Serialization;
