@@ -2,6 +2,7 @@
 using System.Collections.Concurrent;
 using System.Diagnostics.CodeAnalysis;
 using System.Security.Cryptography;
+using System.Text.Json.Nodes;
 
 namespace ApiStubs;
 
@@ -21,6 +22,9 @@ public static class ApiStubsServer
 
         BrarenixRoutes.Map(app);
         GuardianRoutes.Map(app);
+        HeadInvestRoutes.Map(app);
+        NovaVidaSmsRoutes.Map(app);
+        NovaVidaWhatsappRoutes.Map(app);
 
         return app;
     }
@@ -29,6 +33,31 @@ public static class ApiStubsServer
     /// Corpo de erro no formato que os clients leem: {"detail": ...}.
     /// </summary>
     public static IResult Detail(int statusCode, object detail) => Results.Json(new { detail }, statusCode: statusCode);
+
+    /// <summary>
+    /// O texto de um valor JSON, ou null quando não é texto.
+    /// </summary>
+    public static string? Texto(JsonNode? node) => node is JsonValue value && value.TryGetValue(out string? texto) ? texto : null;
+
+    /// <summary>
+    /// O número de um valor JSON, ou null quando não é número.
+    /// </summary>
+    public static double? Numero(JsonNode? node) => node is JsonValue value && value.TryGetValue(out double numero) ? numero : null;
+
+    /// <summary>
+    /// Se o texto é base64 válido e o conteúdo decodificado começa com os bytes dados.
+    /// </summary>
+    public static bool Base64ComecaCom(string? base64, ReadOnlySpan<byte> inicio)
+    {
+        try
+        {
+            return Convert.FromBase64String(base64 ?? string.Empty).AsSpan().StartsWith(inicio);
+        }
+        catch (FormatException)
+        {
+            return false;
+        }
+    }
 
     public static bool IsDigits([NotNullWhen(true)] string? value, int minLength, int maxLength) =>
         value is not null && value.Length >= minLength && value.Length <= maxLength && value.All(char.IsAsciiDigit);

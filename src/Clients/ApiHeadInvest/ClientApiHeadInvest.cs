@@ -48,7 +48,7 @@ public class ClientApiHeadInvest : IClientApiHeadInvest
         _httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", JwtToken);
 
 
-        return await _httpClient.PostAsJsonAsync("fidc/operacao/proposta", propostaData);
+        return await _httpClient.PostAsync("fidc/operacao/proposta", new StringContent(JsonConvert.SerializeObject(propostaData), System.Text.Encoding.UTF8, "application/json"));
 
     }
 }

@@ -83,7 +83,7 @@ public class NovaVidaSmsClient : INovaVidaSmsClient
         int idCategoria)
     {
         if (string.IsNullOrWhiteSpace(token))
-            throw new ArgumentException("Foi possivel enviar o SMS, pois a autenticação falhou, verifique os dados do Token informado.", nameof(token));
+            throw new ArgumentException("Não foi possivel enviar o SMS, pois a autenticação falhou, verifique os dados do Token informado.", nameof(token));
 
         if (string.IsNullOrWhiteSpace(telefone))
             throw new ArgumentException("Telefone do destinatário deve ser informado.", nameof(telefone));
