@@ -25,6 +25,7 @@ public static class ApiStubsServer
         HeadInvestRoutes.Map(app);
         NovaVidaSmsRoutes.Map(app);
         NovaVidaWhatsappRoutes.Map(app);
+        SolveraRoutes.Map(app);
 
         return app;
     }

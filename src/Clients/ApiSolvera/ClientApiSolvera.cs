@@ -52,10 +52,10 @@ namespace IXTEREN.Integracoes.Clients.ApiSolvera
                 throw new ArgumentNullException(nameof(payload));
             }
 
-            // The alerts list is emptied before the request is built, so alerts already on the
-            // payload are never sent. This line dereferences Data and WorkerData without a null
-            // check.
-            payload.Data.WorkerData.alerts.Clear();
+            // The alerts list, when there is one, is emptied before the request is built, so alerts
+            // already on the payload are never sent. A payload built without alerts keeps it null.
+            // This line dereferences Data and WorkerData without a null check.
+            payload.Data.WorkerData.alerts?.Clear();
 
             LogApiOutgoingRequestContext logApiRequestContext = CriarContextoLogApi("ApiSolvera.DecidirAutocontratacaoAsync", payload.Data?.Key, logApiContext);
             // The same payload and log context go to either the sandbox or the production
