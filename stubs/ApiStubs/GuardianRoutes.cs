@@ -2,6 +2,7 @@
 // com as credenciais, os rulesets e o score mínimo da seção Guardian de appsettings.json.
 using System.Diagnostics;
 using System.Text;
+using System.Text.Json;
 using System.Text.Json.Nodes;
 using Microsoft.AspNetCore.Mvc;
 
@@ -39,30 +40,30 @@ public static class GuardianRoutes
 
             DateTime inicio = DateTime.UtcNow;
             JsonArray colaterais = payload["collaterals"] as JsonArray ?? new JsonArray();
-            decimal? parcela = (decimal?)payload["contract"]?["installment_value"];
+            double? parcela = ApiStubsServer.Numero(payload["contract"]?["installment_value"]);
             double scoreMinimo = settings.GetValue<double>("ScoreMinimo");
 
             JsonObject[] resultados =
             {
                 Avaliar("borrower_document_is_valid_cpf", null, colaterais, _ =>
                 {
-                    string? documento = (string?)payload["borrower"]?["document_number"];
+                    string? documento = ApiStubsServer.Texto(payload["borrower"]?["document_number"]);
                     return (ApiStubsServer.DocumentoValido(documento, 11), new JsonObject { ["document_number"] = documento });
                 }),
                 Avaliar("employee_margin_covers_installment", "employee", colaterais, empregado =>
                 {
-                    decimal? margem = (decimal?)empregado["available_margin"];
+                    double? margem = ApiStubsServer.Numero(empregado["available_margin"]);
                     return (margem >= parcela, new JsonObject { ["available_margin"] = margem, ["installment_value"] = parcela });
                 }),
                 Avaliar("employer_without_bankruptcy_or_recovery", "employer", colaterais, empregador =>
                 {
-                    bool falencia = (bool?)empregador["has_bankruptcy"] ?? false;
-                    bool recuperacao = (bool?)empregador["has_judicial_recovery"] ?? false;
+                    bool falencia = empregador["has_bankruptcy"]?.GetValueKind() == JsonValueKind.True;
+                    bool recuperacao = empregador["has_judicial_recovery"]?.GetValueKind() == JsonValueKind.True;
                     return (!falencia && !recuperacao, new JsonObject { ["has_bankruptcy"] = falencia, ["has_judicial_recovery"] = recuperacao });
                 }),
                 Avaliar("bureau_score_at_least_minimum", "bureau", colaterais, bureau =>
                 {
-                    double? score = (double?)bureau["score"];
+                    double? score = ApiStubsServer.Numero(bureau["score"]);
                     return (score >= scoreMinimo, new JsonObject { ["score"] = score, ["minimum_score"] = scoreMinimo });
                 })
             };
