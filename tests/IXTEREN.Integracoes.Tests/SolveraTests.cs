@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
@@ -114,6 +115,18 @@ public class SolveraTests
 
         var chaveErrada = await Client(apiKey: "chave-errada").ValidarPagamentoAsync(Validacao("9999", "x"));
         Assert.Equal("Unauthorized: X-Api-Key ausente ou inválida.", chaveErrada.AsT1);
+    }
+
+    [Fact]
+    public async Task Ignorar_certificado_vale_so_para_o_client_criado()
+    {
+        var client = ClientFactory.CreateClient(_stubs.BaseUrl, ApiKey, NullLogger.Instance, new ClientFactory.Options { IgnoreServerCertificateErrors = true });
+
+        Assert.True((await client.DecidirAutocontratacaoAsync(Pedido("2468"))).IsT0);
+#pragma warning disable SYSLIB0014
+        Assert.Null(ServicePointManager.ServerCertificateValidationCallback);
+        Assert.Equal(SecurityProtocolType.SystemDefault, ServicePointManager.SecurityProtocol);
+#pragma warning restore SYSLIB0014
     }
 
     private (IClientApiSolvera Client, InMemoryLogApiRuleStateProvider Regras, InMemoryLogApiEventQueue Fila) ClientComCaptura(string scope, string? logApiScope)

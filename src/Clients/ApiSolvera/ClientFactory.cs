@@ -89,8 +89,6 @@ public static class ClientFactory
         if (options.IgnoreServerCertificateErrors)
         {
             httpClientHandler.ServerCertificateCustomValidationCallback = (HttpRequestMessage sender, X509Certificate2? cert, X509Chain? chain, SslPolicyErrors sslPolicyErrors) => true;
-            System.Net.ServicePointManager.ServerCertificateValidationCallback = (object _, X509Certificate? _, X509Chain? _, SslPolicyErrors _) => true;
-            System.Net.ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
             logger.LogWarning("ApiSolvera: validacao de certificado TLS desabilitada para {BaseUrl}. Uso permitido apenas em DEV.", baseAddress);
         }
 
