@@ -17,12 +17,12 @@ public class HeadInvestTests
 
     public HeadInvestTests(ApiStubsFixture stubs) => _stubs = stubs;
 
-    private IClientApiHeadInvest Client() =>
+    private IClientApiHeadInvest Client(string? password = null) =>
         new ClientApiHeadInvest(new HttpClient(), Options.Create(new ClientApiHeadInvestConfiguration
         {
             UrlApi = _stubs.BaseUrl,
             Username = _stubs.Settings["HeadInvest:Username"]!,
-            Password = _stubs.Settings["HeadInvest:Password"]!
+            Password = password ?? _stubs.Settings["HeadInvest:Password"]!
         }));
 
     private static PropostaLayout Proposta(string cpf, double parcela) => new()
@@ -47,8 +47,9 @@ public class HeadInvestTests
     public async Task Envio_de_duas_propostas_devolve_201_com_uma_entrada_cada()
     {
         var propostas = new PropostaData { Data = { Proposta("52998224725", 300), Proposta("11144477735", 450) } };
+        IClientApiHeadInvest client = Client();
 
-        HttpResponseMessage response = await Client().FidcOperacaoPropostaPostAsync(propostas);
+        HttpResponseMessage response = await client.FidcOperacaoPropostaPostAsync(propostas);
 
         string body = await response.Content.ReadAsStringAsync();
         Assert.True(response.StatusCode == HttpStatusCode.Created, body);
@@ -57,6 +58,20 @@ public class HeadInvestTests
         Assert.Equal("52998224725", (string?)recebidas[0]!["documento_sacado"]);
         Assert.Equal("recebida", (string?)recebidas[1]!["status"]);
         Assert.NotEqual((string?)recebidas[0]!["id"], (string?)recebidas[1]!["id"]);
+
+        HttpResponseMessage segunda = await client.FidcOperacaoPropostaPostAsync(propostas);
+        Assert.Equal(HttpStatusCode.Created, segunda.StatusCode);
+    }
+
+    [Fact]
+    public async Task Login_recusado_devolve_a_resposta_do_login()
+    {
+        var propostas = new PropostaData { Data = { Proposta("52998224725", 300) } };
+
+        HttpResponseMessage response = await Client("senha-errada").FidcOperacaoPropostaPostAsync(propostas);
+
+        Assert.Equal(HttpStatusCode.Unauthorized, response.StatusCode);
+        Assert.Contains("Usuário ou senha inválidos.", await response.Content.ReadAsStringAsync());
     }
 
     [Fact]

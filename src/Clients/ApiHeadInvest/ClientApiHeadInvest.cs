@@ -29,7 +29,9 @@ public class ClientApiHeadInvest : IClientApiHeadInvest
 
     public async Task<HttpResponseMessage> FidcOperacaoPropostaPostAsync(PropostaData propostaData)
     {
-        _httpClient.BaseAddress = new Uri(UrlApi);
+        Uri baseAddress = new(UrlApi);
+        if (_httpClient.BaseAddress != baseAddress)
+            _httpClient.BaseAddress = baseAddress;
 
         var loginData = new
         {
@@ -39,8 +41,11 @@ public class ClientApiHeadInvest : IClientApiHeadInvest
 
 
         HttpResponseMessage loginResponse = await _httpClient.PostAsJsonAsync("auth/login", loginData);
+        if (!loginResponse.IsSuccessStatusCode)
+            return loginResponse;
 
         string json = await loginResponse.Content.ReadAsStringAsync();
+        loginResponse.Dispose();
         Dictionary<string, string>? tokenResponse = JsonConvert.DeserializeObject<Dictionary<string, string>>(json);
         string JwtToken = tokenResponse!["access_token"];
 
