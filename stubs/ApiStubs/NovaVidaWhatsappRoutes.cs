@@ -1,4 +1,4 @@
-// Substitui a API NovaVida WhatsApp: envio de mensagem com imagem JPEG,
+// Substitui a API NovaVida WhatsApp: envio de mensagem, com imagem JPEG opcional,
 // com o token da seção NovaVidaWhatsapp de appsettings.json.
 using System.Text.Json.Nodes;
 
@@ -18,7 +18,8 @@ public static class NovaVidaWhatsappRoutes
             string? numero = ApiStubsServer.Texto(body["numero"]);
             if (!ApiStubsServer.IsDigits(numero, 10, 13))
                 return ApiStubsServer.Detail(StatusCodes.Status400BadRequest, "numero deve ter de 10 a 13 dígitos.");
-            if (ApiStubsServer.Texto(body["mimetype"]) != "image/jpeg" || !ApiStubsServer.Base64ComecaCom(ApiStubsServer.Texto(body["base64"]), [0xFF, 0xD8, 0xFF]))
+            string? base64 = ApiStubsServer.Texto(body["base64"]);
+            if (!string.IsNullOrEmpty(base64) && (ApiStubsServer.Texto(body["mimetype"]) != "image/jpeg" || !ApiStubsServer.Base64ComecaCom(base64, [0xFF, 0xD8, 0xFF])))
                 return ApiStubsServer.Detail(StatusCodes.Status400BadRequest, "O arquivo deve ser uma imagem JPEG em base64 com mimetype image/jpeg.");
 
             return Results.Json(new { status = "enviado", codigo = Guid.NewGuid().ToString("N"), mensagem = $"WhatsApp enviado para {numero}." });

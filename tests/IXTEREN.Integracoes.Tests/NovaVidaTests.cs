@@ -62,6 +62,15 @@ public class NovaVidaTests
     }
 
     [Fact]
+    public async Task Whatsapp_envia_so_texto_sem_anexo()
+    {
+        var result = await Whatsapp().EnviarWhatsappAsync("11987654321", "Sua proposta foi aprovada.", "proposta-2", "", "", "", "");
+
+        Assert.True(result.IsT0, result.IsT1 ? result.AsT1 : null);
+        Assert.Equal("enviado", result.AsT0.Status);
+    }
+
+    [Fact]
     public async Task Whatsapp_recusa_png_sem_mimetype_e_devolve_o_detail_do_400()
     {
         await Assert.ThrowsAsync<ArgumentException>(() =>

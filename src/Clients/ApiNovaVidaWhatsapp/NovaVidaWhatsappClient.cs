@@ -46,17 +46,19 @@ public class NovaVidaWhatsappClient : INovaVidaWhatsappClient
             throw new ArgumentException("O identificador personalizado é obrigatório.", nameof(idCustom));
         }
 
-        if (string.IsNullOrWhiteSpace(base64))
+        bool temAnexo = !string.IsNullOrWhiteSpace(base64) || !string.IsNullOrWhiteSpace(originalname);
+
+        if (temAnexo && string.IsNullOrWhiteSpace(base64))
         {
             throw new ArgumentException("O arquivo em Base64 é obrigatório para envio.", nameof(base64));
         }
 
-        if (string.IsNullOrWhiteSpace(originalname))
+        if (temAnexo && string.IsNullOrWhiteSpace(originalname))
         {
             throw new ArgumentException("O nome do arquivo é obrigatório.", nameof(originalname));
         }
 
-        if (string.IsNullOrWhiteSpace(mimetype))
+        if (temAnexo && string.IsNullOrWhiteSpace(mimetype))
         {
             mimetype = InferMimetypeFromFileName(originalname);
 
@@ -66,7 +68,7 @@ public class NovaVidaWhatsappClient : INovaVidaWhatsappClient
             }
         }
 
-        if (!IsAllowedMimetype(mimetype))
+        if (temAnexo && !IsAllowedMimetype(mimetype))
         {
             throw new ArgumentException("Tipo de arquivo inválido. O serviço aceita apenas image/jpeg.", nameof(mimetype));
         }
