@@ -1,6 +1,8 @@
 using System;
 using System.Linq;
 using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Text;
 using System.Threading.Tasks;
 using IXTEREN.Integracoes.Clients.ApiGuardian;
 using IXTEREN.Integracoes.Models.ApiGuardian;
@@ -52,6 +54,18 @@ public class GuardianTests
             run.Results!.Select(r => r.Outcome));
         Assert.Equal("250", run.Results![1].Evidence!["available_margin"]!.ToString());
         Assert.True(run.FinishedAt >= run.StartedAt);
+    }
+
+    [Fact]
+    public async Task Client_so_com_HttpClient_usa_a_autorizacao_do_HttpClient_no_token()
+    {
+        var httpClient = new HttpClient { BaseAddress = new Uri(_stubs.BaseUrl) };
+        httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(
+            Encoding.UTF8.GetBytes($"{_stubs.Settings["Guardian:ClientId"]}:{_stubs.Settings["Guardian:ClientSecret"]}")));
+
+        var result = await ClientFactory.CreateClient(httpClient).ExecutarRulesetAsync("clt-elegibilidade", Payload());
+
+        Assert.True(result.IsT0, result.IsT1 ? result.AsT1 : null);
     }
 
     [Fact]

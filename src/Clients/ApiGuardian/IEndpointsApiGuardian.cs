@@ -9,7 +9,7 @@ namespace IXTEREN.Integracoes.Clients.ApiGuardian
     {
         /// <summary>
         /// The token request carries its own Authorization header, separate from the bearer used on
-        /// the ruleset call.
+        /// the ruleset call; a null value leaves it to the HttpClient's default Authorization.
         /// </summary>
         [Post("/auth/api/v1/login/access-token/")]
         Task<ApiResponse<TokenResponse>> GetTokenAsync(
