@@ -97,7 +97,7 @@ public class ClientApiGuardian : IClientApiGuardian
 
         // Sem ClientId e ClientSecret o header fica de fora e vale o Authorization do HttpClient do chamador.
         string? basicAuthorization = string.IsNullOrEmpty(_options.ClientId) && string.IsNullOrEmpty(_options.ClientSecret) ? null : $"Basic {BasicKeyCripto}";
-        ApiResponse<TokenResponse> tokenResponse = await _apiEndpoints.GetTokenAsync(tokenRequest, basicAuthorization!);
+        ApiResponse<TokenResponse> tokenResponse = await _apiEndpoints.GetTokenAsync(tokenRequest, basicAuthorization);
         if (!tokenResponse.IsSuccessStatusCode || !tokenResponse.IsSuccessful || tokenResponse.Content is null)
         {
             var errorMessage = (tokenResponse.Error as ApiException)?.Content ?? tokenResponse.Error?.Message ?? "Falha ao autenticar no Guardian.";

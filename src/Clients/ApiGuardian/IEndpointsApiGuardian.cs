@@ -14,7 +14,7 @@ namespace IXTEREN.Integracoes.Clients.ApiGuardian
         [Post("/auth/api/v1/login/access-token/")]
         Task<ApiResponse<TokenResponse>> GetTokenAsync(
             [Body] TokenRequest payload,
-            [Header("Authorization")] string authorization,
+            [Header("Authorization")] string? authorization,
             CancellationToken cancellationToken = default);
 
         /// <summary>
