@@ -1,4 +1,3 @@
-using LocalModelResponse = IXTEREN.Integracoes.Models.ApiNovaVidaWhatsapp.WhatsappSendResponse;
 using System.Threading.Tasks;
 using IXTEREN.Integracoes.Models.ApiNovaVidaWhatsapp;
 using Microsoft.Extensions.Logging;
@@ -13,7 +12,7 @@ namespace IXTEREN.Integracoes.Clients.ApiNovaVidaWhatsapp
         /// base64, originalname and mimetype describe an optional attachment and are passed through
         /// unchanged.
         /// </summary>
-        Task<OneOf<LocalModelResponse, string>> EnviarWhatsappAsync(
+        Task<OneOf<WhatsappSendResponse, string>> EnviarWhatsappAsync(
             string telefone,
             string mensagem,
             string idCustom,
