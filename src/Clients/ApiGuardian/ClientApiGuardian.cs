@@ -40,7 +40,7 @@ public sealed class TokenRequest
 public class ClientApiGuardian : IClientApiGuardian
 {
     private readonly IEndpointsApiGuardian _apiEndpoints;
-    private readonly ClientFactory.Options? _options;
+    private readonly ClientFactory.Options _options;
     private readonly ILogger<ClientApiGuardian> _logger;
     public ClientApiGuardian(
         IEndpointsApiGuardian apiEndpoints,
@@ -89,14 +89,14 @@ public class ClientApiGuardian : IClientApiGuardian
 
     private async Task<(string Authorization, string? ErrorMessage)> ObterTokenAsync()
     {
-        string BasicKeyCripto = Convert.ToBase64String(Encoding.UTF8.GetBytes($"{_options!.ClientId}:{_options.ClientSecret}"));
+        string basicCredentials = Convert.ToBase64String(Encoding.UTF8.GetBytes($"{_options.ClientId}:{_options.ClientSecret}"));
         var tokenRequest = new TokenRequest
         {
-            Scope = string.IsNullOrWhiteSpace(_options!.Scope) ? null : _options.Scope
+            Scope = string.IsNullOrWhiteSpace(_options.Scope) ? null : _options.Scope
         };
 
         // Sem ClientId e ClientSecret o header fica de fora e vale o Authorization do HttpClient do chamador.
-        string? basicAuthorization = string.IsNullOrEmpty(_options.ClientId) && string.IsNullOrEmpty(_options.ClientSecret) ? null : $"Basic {BasicKeyCripto}";
+        string? basicAuthorization = string.IsNullOrEmpty(_options.ClientId) && string.IsNullOrEmpty(_options.ClientSecret) ? null : $"Basic {basicCredentials}";
         ApiResponse<TokenResponse> tokenResponse = await _apiEndpoints.GetTokenAsync(tokenRequest, basicAuthorization);
         if (!tokenResponse.IsSuccessStatusCode || !tokenResponse.IsSuccessful || tokenResponse.Content is null)
         {

@@ -47,10 +47,10 @@ public class ClientApiHeadInvest : IClientApiHeadInvest
         string json = await loginResponse.Content.ReadAsStringAsync();
         loginResponse.Dispose();
         Dictionary<string, string>? tokenResponse = JsonConvert.DeserializeObject<Dictionary<string, string>>(json);
-        string JwtToken = tokenResponse!["access_token"];
+        string jwtToken = tokenResponse!["access_token"];
 
 
-        _httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", JwtToken);
+        _httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", jwtToken);
 
 
         return await _httpClient.PostAsync("fidc/operacao/proposta", new StringContent(JsonConvert.SerializeObject(propostaData), System.Text.Encoding.UTF8, "application/json"));
